@@ -46,6 +46,7 @@ public class GamePlayController : MonoBehaviour {
 	private void EnableLevel()
 	{
 		print("'***********************************************'");
+		Levels[LevelNo].SetActive(true);
 	}
 
 	void Awake()
@@ -179,6 +180,9 @@ public class GamePlayController : MonoBehaviour {
 	public void getTarget(int count)
 	{
 		targetKilled += count;
+		// The win starts once, on the kill that reaches the target.
+		if (targetKilled == total_target)
+			StartCoroutine(OnGameUp());
 	}
 	public void getTargetKilledShotgun(int kills)
 	{
