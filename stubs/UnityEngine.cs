@@ -264,7 +264,14 @@ namespace UnityEngine.SceneManagement
         public static readonly List<GameObject> Objects = new List<GameObject>();
         static readonly List<(int index, string name, Action build)> scenes = new List<(int, string, Action)>();
         static (int index, string name, Action build) pending;
-        static readonly List<(MonoBehaviour owner, IEnumerator routine, float wait)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+        static readonly List<Routine> routines = new List<Routine>();
+
+        sealed class Routine
+        {
+            public MonoBehaviour owner;
+            public IEnumerator steps;
+            public float wait;
+        }
 
         public static void Register(int index, string name, Action build) => scenes.Add((index, name, build));
 
@@ -302,12 +309,9 @@ namespace UnityEngine.SceneManagement
                 if (!b.started && b.gameObject.activeInHierarchy) { b.started = true; Call(new[] { b }, "Start", null); }
             foreach (MonoBehaviour b in Behaviours(Objects))
                 if (b.gameObject.activeInHierarchy) Call(new[] { b }, "Update", null);
-            for (int i = 0; i < routines.Count; i++)
-            {
-                var r = routines[i];
-                if (!r.owner.gameObject.inScene) routines.RemoveAt(i--);
-                else if ((routines[i] = (r.owner, r.routine, r.wait - Time.deltaTime)).wait <= 0) Next(i--);
-            }
+            foreach (Routine r in routines.ToList())
+                if (!r.owner.gameObject.inScene) routines.Remove(r);
+                else if ((r.wait -= Time.deltaTime) <= 0) Next(r);
         }
 
         static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> objects) =>
@@ -325,16 +329,16 @@ namespace UnityEngine.SceneManagement
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            routines.Add((owner, routine, 0));
-            Next(routines.Count - 1);
+            var r = new Routine { owner = owner, steps = routine };
+            routines.Add(r);
+            Next(r);
         }
 
         // Runs a coroutine to its next yield: WaitForSeconds waits scaled time, anything else one frame.
-        static void Next(int i)
+        static void Next(Routine r)
         {
-            var r = routines[i];
-            routines.RemoveAt(i);
-            if (r.routine.MoveNext()) routines.Add((r.owner, r.routine, (r.routine.Current as WaitForSeconds)?.seconds ?? 0));
+            if (r.steps.MoveNext()) r.wait = (r.steps.Current as WaitForSeconds)?.seconds ?? 0;
+            else routines.Remove(r);
         }
 
         /// <summary>Calls the method, public or not, on each component that has it, the value converted
