@@ -44,11 +44,11 @@ public static class Host
                 for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Step); i > 0; i--) Engine.Frame(Step);
             else if (words[0] == "show")
                 foreach (GameObject root in Engine.Objects.Where(g => g.transform.parent == null).ToList()) Show(root, "");
-            else if (words.Length < 2 || GameObject.Find(words[0]) == null)
+            else if (words.Length < 2 || !(GameObject.Find(words[0]) is GameObject target))
                 Console.WriteLine("No active object for: " + line);
             else
             {
-                GameObject.Find(words[0]).SendMessage(words[1], words.Length > 2 ? words[2] : null);
+                target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
                 Engine.Frame(Step);
             }
         }

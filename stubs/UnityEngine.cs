@@ -296,7 +296,8 @@ namespace UnityEngine.SceneManagement
             {
                 var scene = pending;
                 pending = default;
-                foreach (GameObject g in Objects.ToList()) g.Remove();
+                foreach (GameObject g in Objects) g.inScene = false;
+                Objects.Clear();
                 routines.Clear();
                 Time.timeSinceLevelLoad = 0;
                 Application.loadedLevelName = scene.name;
