@@ -94,7 +94,8 @@ public class ButtonClickActions : MonoBehaviour
         }
         else if (btn_type == "play_to_levels")
         {
-            googleAnalytics.LogScreen("Season Selection Screen");
+            if (googleAnalytics != null)
+                googleAnalytics.LogScreen("Season Selection Screen");
             click();
             GC.OpenMenu("SeasonSelection");
           }
@@ -106,7 +107,8 @@ public class ButtonClickActions : MonoBehaviour
         }
         else if (btn_type == "achievements")
         {
-            googleAnalytics.LogScreen("Game Achevements Screen");
+            if (googleAnalytics != null)
+                googleAnalytics.LogScreen("Game Achevements Screen");
             click();
             GC.OpenTask("GameAch");
         }
@@ -117,19 +119,22 @@ public class ButtonClickActions : MonoBehaviour
         }
         else if (btn_type == "daily_tasks")
         {
-            googleAnalytics.LogScreen("Daily Task Screen");
+            if (googleAnalytics != null)
+                googleAnalytics.LogScreen("Daily Task Screen");
             click();
             GC.OpenTask("DailyTasks");
         }
         else if (btn_type == "back_to_main")
         {
-            googleAnalytics.LogScreen("Home Screen");
+            if (googleAnalytics != null)
+                googleAnalytics.LogScreen("Home Screen");
             click();
             GC.OpenMenu("MainMenu");
         }
         else if (btn_type == "GunStore")
         {
-            googleAnalytics.LogScreen("Gun Store Screen");
+            if (googleAnalytics != null)
+                googleAnalytics.LogScreen("Gun Store Screen");
             click();
             GC.OpenMenu("GunStore");
         }

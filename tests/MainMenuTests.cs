@@ -31,6 +31,8 @@ public class MainMenuTests : HostTest
     {
         Play("Main");
         GameController gc = GameObject.FindObjectOfType<GameController>();
+        // As in a scene with no analytics object, where Start leaves the field null.
+        GameObject.FindObjectOfType<ButtonClickActions>().googleAnalytics = null;
         foreach (string step in new[] { "store:GameStore", "play_to_levels:SeasonSelection", "GunStore:GunStore",
                      "settings:Settings", "back:GunStore", "back:SeasonSelection", "unknown:SeasonSelection",
                      "game_tasks:Tasks", "back_to_main:MainMenu", "back:MainMenu" })
