@@ -63,7 +63,7 @@ public class GameUp : MonoBehaviour {
 		}
 		// The loop always stops after one pass, because every branch sets Exit. Any other series
 		// leaves Exit false and goes through all the remaining steps.
-		for (int  B_L = PlayerPrefs.GetInt("Bonus");B_L < 10;B_L++) {
+		for (int  B_L = PlayerPrefs.GetInt("Bonus");B_L <= 10;B_L++) {
 			switch (PlayerPrefs.GetString ("GPSeries"))
 			{
 					case "Primary" :
@@ -84,8 +84,8 @@ public class GameUp : MonoBehaviour {
 						}
 						else {
 							// Here the level is past the bonus level, so "Bonus" moves on by one.
-							// Level_Bonus["Bonus"] is read before that, which indexes out of range
-							// once "Bonus" reaches 10.
+							// Level_Bonus["Bonus"] is read before that; only a Third level passes
+							// the last bonus level, where "Bonus" is 10.
 							Bonus_Lvl.text = "Next Bonus on Level "+Level_Bonus[PlayerPrefs.GetInt("Bonus")];
 							PlayerPrefs.SetInt ("Bonus", PlayerPrefs.GetInt ("Bonus") + 1);
 							PlayerPrefs.SetInt ("Bonus_Check", 1);
@@ -133,7 +133,9 @@ public class GameUp : MonoBehaviour {
 							Exit = true;
 						}
 						else {
-							Bonus_Lvl.text = "Next Bonus on Level "+Level_Bonus[PlayerPrefs.GetInt("Bonus")];
+							// Past the last bonus level (25) there is no next one to show.
+							if (PlayerPrefs.GetInt("Bonus") < Level_Bonus.Length)
+								Bonus_Lvl.text = "Next Bonus on Level "+Level_Bonus[PlayerPrefs.GetInt("Bonus")];
 							PlayerPrefs.SetInt ("Bonus", PlayerPrefs.GetInt ("Bonus") + 1);
 							PlayerPrefs.SetInt ("Bonus_Check", 1);
 			
@@ -157,10 +159,11 @@ public class GameUp : MonoBehaviour {
 			LevelRewardGold.text = ""+PlayerPrefs.GetInt("GoldReward");
 			BonusRewardCash.text = ""+PlayerPrefs.GetInt("LevelBonus");
 			ScoreTxt.text = ""+PlayerPrefs.GetInt("PlayerGameScore");
-			googleAnalytics.LogEvent(new EventHitBuilder()
-				.SetEventCategory("Game Completed  " + PlayerPrefs.GetString("GPSeries") + " Level " + PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level").ToString())
-				.SetEventAction("Completed")
-				);
+			if(googleAnalytics!=null)
+				googleAnalytics.LogEvent(new EventHitBuilder()
+					.SetEventCategory("Game Completed  " + PlayerPrefs.GetString("GPSeries") + " Level " + PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level").ToString())
+					.SetEventAction("Completed")
+					);
 			// XP is added to GameController first, so nextTargetXp and currentLvl are current when
 			// the bar is set up.
 			GameC.UpdateXP(PlayerPrefs.GetInt("XpReward"));
@@ -177,10 +180,11 @@ public class GameUp : MonoBehaviour {
 			BonusRewardCash.text = ""+PlayerPrefs.GetInt("LevelBonus");
 			ScoreTxt.text = ""+PlayerPrefs.GetInt("PlayerGameScore");
 			CollectButtton.SetActive(true);
-			googleAnalytics.LogEvent(new EventHitBuilder()
-				.SetEventCategory("Game Over  " + PlayerPrefs.GetString("GPSeries") + " Level " + PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level").ToString())
-				.SetEventAction("Failed")
-				);
+			if(googleAnalytics!=null)
+				googleAnalytics.LogEvent(new EventHitBuilder()
+					.SetEventCategory("Game Over  " + PlayerPrefs.GetString("GPSeries") + " Level " + PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level").ToString())
+					.SetEventAction("Failed")
+					);
 		}
 		// Counted on every results screen; reset() asks for a review once the count is above 2.
 		PlayerPrefs.SetInt ("ReviewCount", PlayerPrefs.GetInt("ReviewCount")+1);
@@ -202,6 +206,7 @@ public class GameUp : MonoBehaviour {
 					isBoost = false;
 					LvLParticles.Play (true);
 					XPReward.text = "LvL " + GameC.currentLvl;
+					CollectButtton.SetActive (true);
 				}
 				// The bar stops at this run's reward, even if it has not reached the level target.
 				if (xpBoost >= targetXp) {
@@ -215,9 +220,8 @@ public class GameUp : MonoBehaviour {
 	}
 	public void collectReward()
 	{
-		// counter is 1, or 2 after a doubled-reward ad. The level bonus is never multiplied here,
-		// even though doubleReward shows it doubled.
-		GameC.UpdateCash(PlayerPrefs.GetInt("CashReward")*counter+PlayerPrefs.GetInt("LevelBonus"));
+		// counter is 1, or 2 after a doubled-reward ad.
+		GameC.UpdateCash((PlayerPrefs.GetInt("CashReward")+PlayerPrefs.GetInt("LevelBonus"))*counter);
 		GameC.UpdateGold(PlayerPrefs.GetInt("GoldReward")*counter);
 		GameC.UpdateScore(PlayerPrefs.GetInt("PlayerGameScore")*counter);
 		GamePlayController.isOver = false;
@@ -233,8 +237,7 @@ public class GameUp : MonoBehaviour {
 		else if(msg.Equals("completed"))
 		{
 			messageBox.GetComponent<MessageBoxZalrotro>().UpdateMessage("congrats! reward has been doubled.");
-			// Each "completed" callback adds one, so two callbacks make the rewards triple.
-			counter = counter+1;
+			counter = 2;
 			LevelRewardCash.text = ""+PlayerPrefs.GetInt("CashReward")*counter;
 			LevelRewardGold.text = ""+PlayerPrefs.GetInt("GoldReward")*counter;
 			BonusRewardCash.text = ""+PlayerPrefs.GetInt("LevelBonus")*counter;
@@ -301,6 +304,9 @@ public class GameUp : MonoBehaviour {
 		_bca.actionOfButton ("store");
 		GameC.UpdateCash(PlayerPrefs.GetInt("LevelBonus"));
 		GameC.UpdateScore (PlayerPrefs.GetInt ("PlayerGameScore"));
+		// Paid once: Collect or Continue must not pay them again.
+		PlayerPrefs.DeleteKey("LevelBonus");
+		PlayerPrefs.DeleteKey("PlayerGameScore");
 	}
 	/// <summary>
 	/// Moves on to the next bonus level, and Bonus_Check is set to 1 so Start shows "Next Bonus"

@@ -31,6 +31,15 @@ public class ResultsTests : HostTest
         Assert.Null(GameObject.Find("GameUp(Clone)"));
         Assert.Equal((115, 10, 30), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Score")));
         Assert.False(PlayerPrefs.HasKey("CashReward") || PlayerPrefs.HasKey("GameStatus") || GamePlayController.isOver);
+
+        // A reward past the level target, in a scene with no analytics object: XP added, Collect shown.
+        Finished("GameUp");
+        PlayerPrefs.SetInt("XpReward", 350);
+        Host.Start("Main");
+        Object.Destroy(GameObject.Find("GoogleAnalytics"));
+        Run("wait 7");
+        Assert.Equal((3, 100), (PlayerPrefs.GetInt("PlayerLevel"), PlayerPrefs.GetInt("XP")));
+        Assert.True(Results.CollectButtton.activeSelf);
     }
 
     [Fact] // R2
@@ -53,6 +62,7 @@ public class ResultsTests : HostTest
     [InlineData("Primary", 1, 3, "Next Bonus on Level 5", 0)]
     [InlineData("Secondary", 5, 2, "Collect Your Bonus", 1200)]
     [InlineData("Third", 9, 2, "Collect Your Bonus", 2200)]
+    [InlineData("Third", 10, 5, "Collect Your Bonus", 2500)]
     public void LevelBonusIsOfferedAtItsLevel(string series, int bonus, int level, string text, int cash)
     {
         SelectLevel(series, level);
@@ -79,8 +89,8 @@ public class ResultsTests : HostTest
         Assert.Equal("congrats! reward has been doubled.", Results.messageBox.GetComponent<Text>().text);
         Assert.Equal(("200", "20", "20", "40"), (Results.LevelRewardCash.text, Results.LevelRewardGold.text, Results.BonusRewardCash.text, Results.ScoreTxt.text));
 
-        Run("GameUp(Clone) doubleReward incomplete", "GameUp(Clone) collectReward");
-        Assert.Equal((210, 20, 40), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Score")));
+        Run("GameUp(Clone) doubleReward completed", "GameUp(Clone) doubleReward incomplete", "GameUp(Clone) collectReward");
+        Assert.Equal((220, 20, 40), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Score")));
     }
 
     [Fact] // R5
@@ -89,6 +99,9 @@ public class ResultsTests : HostTest
         Finished("GameOver");
         Play("Main", "wait 0.1", "GameUp(Clone) CALL_INAPP");
         Assert.NotNull(GameObject.Find("GameStore"));
+        Assert.Equal((10, 20), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Score")));
+
+        Run("GameUp(Clone) Continue");
         Assert.Equal((10, 20), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Score")));
     }
 
