@@ -19,8 +19,9 @@ public class TestingScript : MonoBehaviour
     {
         foreach (GameObject thing in Enemies)
         {
-            // Throws if an entry is null or lacks an Enemy component.
-            thing.GetComponent<Enemy>().ApplyDamage(100f);
+            // Skips an empty slot or an enemy already destroyed; throws if an entry lacks an Enemy component.
+            if (thing != null)
+                thing.GetComponent<Enemy>().ApplyDamage(100f);
         }
     }
 }
