@@ -63,7 +63,7 @@ public class GameUp : MonoBehaviour {
 		}
 		// The loop always stops after one pass, because every branch sets Exit. Any other series
 		// leaves Exit false and goes through all the remaining steps.
-		for (int  B_L = PlayerPrefs.GetInt("Bonus");B_L <= 10;B_L++) {
+		for (int  B_L = PlayerPrefs.GetInt("Bonus");B_L <= Level_Bonus.Length;B_L++) {
 			switch (PlayerPrefs.GetString ("GPSeries"))
 			{
 					case "Primary" :
