@@ -300,8 +300,7 @@ public class GameUp : MonoBehaviour {
 	}
 	public void CALL_INAPP()
 	{
-		ButtonClickActions _bca = FindObjectOfType (typeof(ButtonClickActions))as ButtonClickActions;
-		_bca.actionOfButton ("store");
+		FindObjectOfType<ButtonClickActions>().actionOfButton ("store");
 		GameC.UpdateCash(PlayerPrefs.GetInt("LevelBonus"));
 		GameC.UpdateScore (PlayerPrefs.GetInt ("PlayerGameScore"));
 		// Paid once: Collect or Continue must not pay them again.
