@@ -7,7 +7,7 @@ public class MainMenuTests : HostTest
 {
     static string Shown(GameObject[] panels) => string.Join(",", panels.Where(p => p.activeSelf).Select(p => p.name));
 
-    [Fact] // M1
+    [Fact]
     public void SoundAndMusicFollowTheStoredSettings()
     {
         Play("Main", "Canvas click");
@@ -26,7 +26,7 @@ public class MainMenuTests : HostTest
         Assert.False(menu.Sounds.isOn || menu.Musics.isOn || menu.MusicSource.isPlaying);
     }
 
-    [Fact] // M2
+    [Fact]
     public void OneMenuShowsAtATimeAndBackReturns()
     {
         Play("Main");
@@ -48,7 +48,7 @@ public class MainMenuTests : HostTest
         Assert.Equal("DailyTasks", Shown(gc.TaskTabs));
     }
 
-    [Fact] // M3
+    [Fact]
     public void GrantsAreKeptAndXpRaisesTheLevel()
     {
         Play("Main", "Canvas actionOfButton cash", "Canvas actionOfButton gold", "Canvas actionOfButton energy");
@@ -62,14 +62,14 @@ public class MainMenuTests : HostTest
         Assert.Equal(2, GameObject.FindObjectOfType<GameController>().currentLvl);
     }
 
-    [Fact] // M4
+    [Fact]
     public void LeaderboardLoadsBuildIndexThree()
     {
         Play("Main", "Canvas actionOfButton leaderboard");
         Assert.Contains("Scene '3' couldn't be loaded", output.ToString());
     }
 
-    [Fact] // M5
+    [Fact]
     public void VideoOfferPopupAsksForAnAdAndCloses()
     {
         Play("Main", "Canvas actionOfButton PopUpBeforeVideo");
@@ -82,14 +82,14 @@ public class MainMenuTests : HostTest
         Assert.Contains("Ads: ShowUnityAds", output.ToString());
     }
 
-    [Fact] // M6
+    [Fact]
     public void RateUsOpensTheStorePage()
     {
         Play("Main", "Canvas actionOfButton rateus");
         Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier, output.ToString());
     }
 
-    [Fact] // M7
+    [Fact]
     public void MoreGamesPanelShowsAndHides()
     {
         Play("Main", "Canvas actionOfButton moregames");

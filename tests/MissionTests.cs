@@ -5,7 +5,7 @@ public class MissionTests : HostTest
 {
     static GamePlayController Controller => GameObject.FindObjectOfType<GamePlayController>();
 
-    [Fact] // G1
+    [Fact]
     public void StartReadsTheLevelSetupAndShowsThatLevel()
     {
         SelectLevel("Primary", 2);
@@ -19,7 +19,7 @@ public class MissionTests : HostTest
         Assert.Contains("Analytics event: Game Play  Primary Level 2 / Playing", output.ToString());
     }
 
-    [Fact] // G2
+    [Fact]
     public void FirstRunHintHoldsTheMissionUntilOk()
     {
         SelectLevel("Primary", 1);
@@ -37,7 +37,7 @@ public class MissionTests : HostTest
         Assert.Null(GameObject.Find("Hint"));
     }
 
-    [Fact] // G3
+    [Fact]
     public void CountdownRunsWhilePlayingOnly()
     {
         SelectLevel("Primary", 1);
@@ -51,7 +51,7 @@ public class MissionTests : HostTest
         Assert.Equal(left - 0.02f, Controller.time, 3);
     }
 
-    [Fact] // G4
+    [Fact]
     public void EnemyDiesOnceAndReportsItsScore()
     {
         SelectLevel("Primary", 1);
@@ -69,7 +69,7 @@ public class MissionTests : HostTest
         Assert.Equal(30, PlayerPrefs.GetInt("PlayerGameScore"));
     }
 
-    [Theory] // G5: three kills against a target of two start the win once
+    [Theory] // Three kills against a target of two start the win once
     [InlineData("Primary", 1, 3, 0)]
     [InlineData("Primary", 10, 11, 0)]
     [InlineData("Daily", 3, 5, 0)]
@@ -90,7 +90,7 @@ public class MissionTests : HostTest
         Assert.NotNull(GameObject.Find("GameUp(Clone)"));
     }
 
-    [Fact] // G6
+    [Fact]
     public void DeathEndsTheMissionAndFreezesTime()
     {
         SelectLevel("Daily", 1);
@@ -100,7 +100,7 @@ public class MissionTests : HostTest
         Assert.Equal(0f, Time.timeScale);
     }
 
-    [Fact] // G7
+    [Fact]
     public void PauseMenuReplaysOrGoesToMain()
     {
         SelectLevel("Primary", 1);

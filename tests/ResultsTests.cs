@@ -15,7 +15,7 @@ public class ResultsTests : HostTest
         PlayerPrefs.SetInt("PlayerGameScore", 20);
     }
 
-    [Fact] // R1
+    [Fact]
     public void WinShowsRewardsCountsXpAndCollectPays()
     {
         SelectLevel("Primary", 1);
@@ -42,7 +42,7 @@ public class ResultsTests : HostTest
         Assert.True(Results.CollectButtton.activeSelf);
     }
 
-    [Fact] // R2
+    [Fact]
     public void LossShowsCollectAndContinuePaysBonusAndScore()
     {
         SelectLevel("Primary", 1);
@@ -56,7 +56,7 @@ public class ResultsTests : HostTest
         Assert.Contains("Ads: ShowInterstitialAd", output.ToString());
     }
 
-    [Theory] // R3: Secondary levels count from 10, Third from 20
+    [Theory] // Secondary levels count from 10, Third from 20
     [InlineData("Primary", 1, 1, "Next Bonus on Level 2", 0)]
     [InlineData("Primary", 1, 2, "Collect Your Bonus", 200)]
     [InlineData("Primary", 1, 3, "Next Bonus on Level 5", 0)]
@@ -78,7 +78,7 @@ public class ResultsTests : HostTest
         Assert.Equal((cash, bonus + 1, false), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Bonus"), Results.Bonus_Btn.interactable));
     }
 
-    [Fact] // R4
+    [Fact]
     public void DoubleRewardFailsWithoutAnAdAndDoublesWhenCompleted()
     {
         Finished("GameUp");
@@ -93,7 +93,7 @@ public class ResultsTests : HostTest
         Assert.Equal((220, 20, 40), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Gold"), PlayerPrefs.GetInt("Score")));
     }
 
-    [Fact] // R5
+    [Fact]
     public void StoreFromResultsOpensTheStoreAndPays()
     {
         Finished("GameOver");
@@ -105,7 +105,7 @@ public class ResultsTests : HostTest
         Assert.Equal((10, 20), (PlayerPrefs.GetInt("Cash"), PlayerPrefs.GetInt("Score")));
     }
 
-    [Fact] // R6
+    [Fact]
     public void ReviewIsAskedOnTheThirdResultsUntilDone()
     {
         Finished("GameOver");
@@ -123,7 +123,7 @@ public class ResultsTests : HostTest
         Assert.Null(GameObject.Find("PopUp(Clone)"));
     }
 
-    [Fact] // R7
+    [Fact]
     public void CloseRemovesTheResults()
     {
         Finished("GameOver");
